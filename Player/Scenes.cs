@@ -13,20 +13,26 @@ public static class Scenes
 		"FirstScene", "MainMenuScene", "SelectCharacterScene", "SelectModeScene", "MapSelectScene",
 		"MapsScene", "MissionSelectScene", "ProfileScene",
 		"GamePlayScene1", "GamePlayScene2", "GamePlayScene3", "GamePlayScene4", "GamePlayScene5", "GamePlayScene6",
+		"WFXDemoScene",
+		// demo scenes of the services area (ads, purchases, alert, scene switcher) go below
 	};
 
 	public static void Register()
 	{
 		foreach (string name in names)
 		{
-			string file = name.StartsWith("GamePlayScene") ? "GamePlayScene" : name;
-			Engine.RegisterScene(name, () => Build(file));
+			string[] files = name.StartsWith("GamePlayScene") ? new[] { "GamePlayScene", "World" } : new[] { name };
+			Engine.RegisterScene(name, () => Build(files));
 		}
 	}
 
-	static void Build(string file)
+	/// <summary>Builds one scene from one or more XML files (their root objects together).</summary>
+	static void Build(string[] files)
 	{
-		using (Stream s = typeof(Scenes).Assembly.GetManifestResourceStream("Scenes." + file + ".xml"))
-			Resources.Build(XElement.Load(s));
+		XElement scene = new XElement("Scene");
+		foreach (string file in files)
+			using (Stream s = typeof(Scenes).Assembly.GetManifestResourceStream("Scenes." + file + ".xml"))
+				if (s != null) scene.Add(XElement.Load(s).Elements());
+		Resources.Build(scene);
 	}
 }
