@@ -42,7 +42,7 @@ namespace UnityEngine
 			AddForce((dist < 0.0001f ? Vector3.up : d / dist) * explosionForce * falloff);
 		}
 
-		internal void Integrate(float dt)
+		internal void Integrate(float dt, List<KeyValuePair<Collider, Bounds>> statics)
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
@@ -56,10 +56,10 @@ namespace UnityEngine
 			{
 				Bounds b = own.bounds;
 				float bottom = b.min.y, nextBottom = bottom + velocity.y * dt;
-				foreach (Collider c in Physics.Colliders())
+				foreach (var pair in statics)
 				{
-					if (c.isTrigger || c.attachedRigidbody != null || c.gameObject == gameObject) continue;
-					Bounds s = c.bounds;
+					if (pair.Key.gameObject == gameObject) continue;
+					Bounds s = pair.Value;
 					if (b.max.x <= s.min.x || b.min.x >= s.max.x || b.max.z <= s.min.z || b.min.z >= s.max.z) continue;
 					float top = s.max.y;
 					if (bottom >= top - 0.05f && nextBottom < top)
@@ -180,19 +180,20 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
-			foreach (Rigidbody body in Engine.objects.Where(g => g.live).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
-				if (!body.destroyed) body.Integrate(dt);
 			List<Collider> all = Colliders();
+			var statics = all.Where(c => !c.isTrigger && c.attachedRigidbody == null).Select(c => new KeyValuePair<Collider, Bounds>(c, c.bounds)).ToList();
+			foreach (Rigidbody body in Engine.objects.Where(g => g.live).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+				if (!body.destroyed) body.Integrate(dt, statics);
 			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
+			Bounds[] bounds = all.Select(c => c.bounds).ToArray();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
-					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if ((ra == null && rb == null) || ra == rb) continue;
-					Bounds ba = a.bounds, bb = b.bounds;
+					if ((bodies[i] == null && bodies[j] == null) || ReferenceEquals(bodies[i], bodies[j])) continue;
+					Bounds ba = bounds[i];
 					ba.extents += Vector3.one * 0.01f;
-					if (ba.Intersects(bb)) now.Add(new KeyValuePair<Collider, Collider>(a, b));
+					if (ba.Intersects(bounds[j])) now.Add(new KeyValuePair<Collider, Collider>(all[i], all[j]));
 				}
 			foreach (var pair in now)
 				if (!touching.Contains(pair)) Contact(pair.Key, pair.Value, true);
