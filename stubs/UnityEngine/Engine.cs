@@ -19,7 +19,7 @@ namespace UnityEngine
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Pending> destroyQueue = new List<Pending>();
 		static readonly List<GameObject> toWake = new List<GameObject>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static readonly HashSet<MonoBehaviour> enabledCalled = new HashSet<MonoBehaviour>();
 		internal static bool loadingAsset;
 		static int building;
@@ -103,13 +103,14 @@ namespace UnityEngine
 
 		internal static MethodInfo Method(Type type, string name)
 		{
-			string key = type.FullName + "." + name;
+			Dictionary<string, MethodInfo> byName;
+			if (!methods.TryGetValue(type, out byName)) methods[type] = byName = new Dictionary<string, MethodInfo>();
 			MethodInfo m;
-			if (!methods.TryGetValue(key, out m))
+			if (!byName.TryGetValue(name, out m))
 			{
 				for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-				methods[key] = m;
+				byName[name] = m;
 			}
 			return m;
 		}
