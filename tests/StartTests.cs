@@ -86,4 +86,26 @@ public class StartTests
 			Assert.Null(GameObject.FindWithTag("Window"));
 		}
 	}
+
+	[Fact]
+	public void RateButtonInProBuildOpensOneReviewWindow()
+	{
+		using (var game = new Game())
+		{
+			game.Run("wait 1");
+			Controller.SharedController().isProVersion = true;
+			string screen = game.Run("load MainMenuScene", "wait 0.1", "show");
+			Assert.Contains("RateButton/Sprite", screen);
+			Assert.DoesNotContain("GoProButton/Sprite", screen);
+			screen = game.Run("tap RateButton", "tap RateButton", "show");
+			Assert.Contains("Title: Review", screen);
+			Assert.Contains("Message: Would you like\\n to review our app?", screen);
+			Assert.Single(GameObject.FindGameObjectsWithTag("Window"));
+			game.Run("tap CancelButton");
+			Assert.Null(GameObject.FindWithTag("Window"));
+			string output = game.Run("tap RateButton", "tap InAppButton");
+			Assert.Contains("[url] market://details?id=com.dinorampage.free", output);
+			Assert.Null(GameObject.FindWithTag("Window"));
+		}
+	}
 }
