@@ -423,6 +423,7 @@ public class TapHandler : MonoBehaviour {
 	
 	void CheckForDino(int num)
 	{
+		int chosen = Controller.SharedController().dinoNumber;
 		Controller.SharedController().dinoNumber = num;
 		
 		if(num == 1 )
@@ -458,7 +459,10 @@ public class TapHandler : MonoBehaviour {
 				Application.LoadLevelAsync("SelectModeScene");
 			}
 			else
+			{
 				LaunchLevelDinoWindow();
+				Controller.SharedController().dinoNumber = chosen;
+			}
 		}
 		else
 			LaunchLevelDinoWindow();
