@@ -18,6 +18,8 @@ public static class Host
 	{
 		Engine.Reset();
 		PlayGameServices.ResetForHost();
+		HZIncentivizedAd.ResetForHost();
+		KTInApp.ResetForHost();
 		stick = null;
 		Application.platform = platform;
 		Scenes.Register();

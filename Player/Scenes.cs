@@ -15,6 +15,7 @@ public static class Scenes
 		"GamePlayScene1", "GamePlayScene2", "GamePlayScene3", "GamePlayScene4", "GamePlayScene5", "GamePlayScene6",
 		"WFXDemoScene",
 		// demo scenes of the services area (ads, purchases, alert, scene switcher) go below
+		"InAppDemoScene", "AlertDemoScene",
 	};
 
 	public static void Register()

@@ -167,6 +167,7 @@ public class GoatController : MonoBehaviour
 		
 		
 		
+		SetupDino();
 		GetAllAnimations();				
 	
 		if(Controller.SharedController())

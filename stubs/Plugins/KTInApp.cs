@@ -28,6 +28,12 @@ public class KTInApp
 		return instance;
 	}
 
+	// Host hook: a new unpaid store with no listeners (each test starts fresh).
+	public static void ResetForHost()
+	{
+		instance = null;
+	}
+
 	public void InitializeInApps(string[] productIds, string[] names, bool option1, bool option2)
 	{
 		Console.WriteLine("[store] products " + string.Join(", ", productIds));

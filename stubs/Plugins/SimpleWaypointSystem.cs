@@ -1,14 +1,22 @@
 // Stands in for Simple Waypoint System's hoMove: moves its object along its waypoints, from the
-// first one, at a steady speed, round and round, from StartMove() until Stop().
+// first one, at a steady speed, round and round, from StartMove() (or Start, if onStart) until Stop().
 using UnityEngine;
 
 public class hoMove : MonoBehaviour
 {
 	public Transform[] waypoints;
 	public float speed = 5f;
+	/// <summary>Starts moving on Start, without a script calling StartMove.</summary>
+	public bool onStart;
 
 	bool moving;
 	int next;
+
+	void Start()
+	{
+		if (onStart)
+			StartMove();
+	}
 
 	public void StartMove()
 	{

@@ -76,6 +76,14 @@ namespace UnityEngine
 		internal static void Wake(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
+			Animation anim = c as Animation;
+			ParticleSystem ps = c as ParticleSystem;
+			// Animations and particle systems play when their object becomes live (Unity's play-automatically / play-on-awake).
+			if ((anim != null || ps != null) && !c.destroyed)
+			{
+				if (building > 0) toWake.Add(c.gameObject);
+				else if (c.gameObject.live) { if (anim != null) anim.AutoPlay(); else ps.Play(); }
+			}
 			if (mb == null || mb.destroyed) return;
 			if (building > 0) { toWake.Add(mb.gameObject); return; }
 			if (!mb.gameObject.live) return;

@@ -156,8 +156,12 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public AnimationClip[] clips = new AnimationClip[0];
 		public WrapMode wrapMode;
+		public bool playAutomatically = true;
 		string playing;
 		float endsAt;
+
+		/// <summary>Plays the default clip when the object becomes live, as Unity does.</summary>
+		internal void AutoPlay() { if (playAutomatically && enabled && !isPlaying) Play(); }
 
 		public IEnumerator GetEnumerator() { return clips.Select(c => new AnimationState { name = c.name, clip = c }).GetEnumerator(); }
 		public AnimationClip GetClip(string name) { return clips.FirstOrDefault(c => c.name == name); }

@@ -52,7 +52,9 @@ namespace UnityEngine
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
 			Vector3 next = transform.position + velocity * dt;
 			Collider own = GetComponent<Collider>();
-			if (velocity.y < 0 && own != null && own.enabled && !own.isTrigger)
+			// Resting: a body moving down onto a static top stops there; one up to 0.25 inside a top (a
+			// static collider moved up into it, e.g. a lift) is pushed back onto it.
+			if (velocity.y <= 0 && own != null && own.enabled && !own.isTrigger)
 			{
 				Bounds b = own.bounds;
 				float bottom = b.min.y, nextBottom = bottom + velocity.y * dt;
@@ -62,7 +64,7 @@ namespace UnityEngine
 					Bounds s = pair.Value;
 					if (b.max.x <= s.min.x || b.min.x >= s.max.x || b.max.z <= s.min.z || b.min.z >= s.max.z) continue;
 					float top = s.max.y;
-					if (bottom >= top - 0.05f && nextBottom < top)
+					if (bottom >= top - 0.25f && nextBottom < top)
 					{
 						next.y = transform.position.y + (top - bottom);
 						velocity.y = 0;
@@ -254,7 +256,8 @@ namespace UnityEngine
 			foreach (Collider c in Colliders())
 			{
 				float d;
-				if (((1 << c.gameObject.layer) & layerMask) == 0 || !c.bounds.IntersectRay(ray, out d) || d < 0 || d > distance || d >= best) continue;
+				// A ray starting inside a collider skips it (one starting on its surface, within a hair, hits it).
+				if (((1 << c.gameObject.layer) & layerMask) == 0 || !c.bounds.IntersectRay(ray, out d) || d < -0.001f || d > distance || d >= best) continue;
 				best = d;
 				hitInfo = Hit(c, ray, d);
 			}

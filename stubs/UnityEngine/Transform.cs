@@ -18,13 +18,14 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
-				Vector3 p = position; Quaternion r = rotation;
+				Vector3 p = position, s = lossyScale; Quaternion r = rotation;
 				bool was = gameObject.live;
 				if (parentTransform != null) parentTransform.children.Remove(this);
 				parentTransform = value;
 				if (value != null) value.children.Add(this);
 				position = p; rotation = r;
-				if (value != null) localScale = new Vector3(localScale.x / value.lossyScale.x, localScale.y / value.lossyScale.y, localScale.z / value.lossyScale.z);
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
 				if (was && !gameObject.live) Engine.Deactivated(gameObject);
 				else if (!was && gameObject.live) Engine.Activated(gameObject);
 			}
