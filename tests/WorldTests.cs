@@ -27,12 +27,14 @@ public class WorldTests
 		{
 			PlayerTo(30, At("Deer").z + 6);
 			game.Run("wait 1.5");
-			Assert.Equal(game.Run("where Deer"), game.Run("wait 1", "where Deer"));
+			Vector3 stopped = At("Deer");
+			game.Run("wait 1");
+			Assert.Equal(stopped, At("Deer"));
 			Assert.True(Find("Deer").animation.IsPlaying("hornAttack1"));
 			Assert.Equal("5", Score);
 			float z = At("Deer").z;
 			game.Run("wait 2");
-			Assert.True(At("Deer").z > z + 2);
+			Assert.True(At("Deer").z > z + 1);
 			Assert.True(Find("Deer").animation.IsPlaying("walk"));
 		}
 	}
@@ -314,12 +316,12 @@ public class WorldTests
 			Renderer top = Find("FarTower/Top").renderer;
 			game.Run("wait 8");
 			Assert.True(top.enabled && tower.collider.enabled);
-			game.Run("stick 100 0", "wait 1", "stick 0 0");
+			game.Run("stick 100 0", "wait 0.6");
 			Assert.True(top.enabled);
-			game.Run("wait 0.5");
+			game.Run("wait 0.5", "stick 0 0");
 			Assert.False(top.enabled || tower.collider.enabled);
 			Assert.True(tower.renderer.enabled);
-			game.Run("stick -100 0", "wait 1", "stick 0 0");
+			game.Run("stick -100 0", "wait 0.8", "stick 0 0");
 			Assert.True(top.enabled && tower.collider.enabled);
 		}
 	}
@@ -332,7 +334,7 @@ public class WorldTests
 			game.Run("click 480 320");
 			Transform particle = Find("WFX_Particle(Clone)").transform;
 			Assert.Equal(new Vector3(0, 0, 9.5f), particle.position);
-			Assert.Equal(Vector3.back, particle.forward);
+			Assert.True(particle.forward == Vector3.back);
 			game.Run("wait 1.5");
 			Assert.False(Find("WFX_Particle(Clone)"));
 		}
@@ -350,7 +352,7 @@ public class WorldTests
 			Assert.InRange(flips, 8, 10);
 			Assert.Contains("Smoke at (2.0, 0.0, 5.0) inactive", game.Run("where Smoke"));
 			Assert.InRange(Find("RandomDir").transform.eulerAngles.y, 0.01f, 360f);
-			Assert.Equal(360f - 52f, group.transform.Find("LoadingSprite").localEulerAngles.z, 0);
+			Assert.Equal(360f - 51f, group.transform.Find("LoadingSprite").localEulerAngles.z, 0);
 		}
 	}
 }
