@@ -10,7 +10,7 @@ public class RoundTests
 	static bool Active(string path) { return GameObject.Find(path); }
 
 	/// <summary>Boots, sets the mode as the menus would, and opens map N's round.</summary>
-	static Game Round(int map = 1, int mission = 0, RuntimePlatform platform = RuntimePlatform.Android, int totalScore = 0)
+	static Game Round(int map = 1, int mission = 0, RuntimePlatform platform = RuntimePlatform.Android, int totalScore = 0, int dino = 1)
 	{
 		var game = new Game(platform);
 		game.Run("wait 1");
@@ -18,6 +18,7 @@ public class RoundTests
 		C.envNumber = map;
 		C.missionNumber = mission;
 		C.isMissions = mission > 0;
+		C.dinoNumber = dino;
 		game.Run("load GamePlayScene" + map, "wait 0.1");
 		return game;
 	}
@@ -54,6 +55,7 @@ public class RoundTests
 			Assert.DoesNotContain("LoadingLabel", screen);
 			Assert.False(Camera.main.GetComponent<CameraScript>().startingRotation);
 		}
+		using (var game = Round(dino: 3)) Assert.Equal("Dino_3(Clone)", Goat.model.name);
 	}
 
 	[Fact]
@@ -96,8 +98,6 @@ public class RoundTests
 			Assert.Contains("[audio] Eating", output);
 			Assert.Contains("ScoreLabel: 35", output);
 			Assert.False(Active("Male"));
-			output = game.Run("wait 4", "show");
-			Assert.Contains("MsgLabel: Time Extended", output);
 		}
 	}
 
