@@ -142,14 +142,11 @@ namespace UnityEngine
 
 		internal static void Error(Exception e) { Console.WriteLine("[error] " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim()); }
 
-		static IEnumerable<MonoBehaviour> Running()
-		{
-			return objects.Where(g => g.live).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled && !b.destroyed).ToArray();
-		}
+		static MonoBehaviour[] running = new MonoBehaviour[0];
 
 		static void Each(string message)
 		{
-			foreach (MonoBehaviour mb in Running()) if (mb.gameObject.live && mb.enabled && !mb.destroyed) Call(mb, message, null);
+			foreach (MonoBehaviour mb in running) if (mb.started && mb.gameObject.live && mb.enabled && !mb.destroyed) Call(mb, message, null);
 		}
 
 		// ---- coroutines ----
@@ -193,7 +190,8 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
-			foreach (MonoBehaviour mb in Running())
+			running = objects.Where(g => g.live).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+			foreach (MonoBehaviour mb in running)
 				if (!mb.started && mb.gameObject.live && mb.enabled) { mb.started = true; Call(mb, "Start", null); }
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime - 0.0001f)

@@ -97,11 +97,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 c = LocalCenter, e = LocalSize * 0.5f;
+				Vector3 c = LocalCenter, e = LocalSize * 0.5f, position = transform.position, scale = transform.lossyScale;
+				Quaternion rotation = transform.rotation;
 				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
 				for (int i = 0; i < 8; i++)
 				{
-					Vector3 p = transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
+					Vector3 p = position + rotation * Vector3.Scale(scale, c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
 					min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
 					max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
 				}
@@ -189,14 +190,20 @@ namespace UnityEngine
 			var now = new HashSet<KeyValuePair<Collider, Collider>>();
 			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
 			Bounds[] bounds = all.Select(c => c.bounds).ToArray();
-			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++)
+			// Sweep along x: only colliders whose x ranges overlap are paired.
+			int[] order = Enumerable.Range(0, all.Count).OrderBy(i => bounds[i].min.x).ToArray();
+			for (int a = 0; a < order.Length; a++)
+			{
+				int i = order[a];
+				Bounds ba = bounds[i];
+				ba.extents += Vector3.one * 0.01f;
+				for (int b = a + 1; b < order.Length && bounds[order[b]].min.x <= ba.max.x; b++)
 				{
-					if ((bodies[i] == null && bodies[j] == null) || ReferenceEquals(bodies[i], bodies[j])) continue;
-					Bounds ba = bounds[i];
-					ba.extents += Vector3.one * 0.01f;
-					if (ba.Intersects(bounds[j])) now.Add(new KeyValuePair<Collider, Collider>(all[i], all[j]));
+					int j = order[b];
+					if ((bodies[i] == null && bodies[j] == null) || ReferenceEquals(bodies[i], bodies[j]) || !ba.Intersects(bounds[j])) continue;
+					now.Add(i < j ? new KeyValuePair<Collider, Collider>(all[i], all[j]) : new KeyValuePair<Collider, Collider>(all[j], all[i]));
 				}
+			}
 			foreach (var pair in now)
 				if (!touching.Contains(pair)) Contact(pair.Key, pair.Value, true);
 			foreach (var pair in touching)
