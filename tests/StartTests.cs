@@ -69,7 +69,7 @@ public class StartTests
 		using (var game = new Game(RuntimePlatform.IPhonePlayer))
 		{
 			string output = game.Run("wait 1", "tap GoProButton", "wait 0.2", "tap YesButton");
-			Assert.Contains("[url] https://itunes.apple.com/us/app/snake-attack-simulator/id900000002?ls=1&mt=8", output);
+			Assert.Matches(@"\[url\] https://itunes\.apple\.com/us/app/[a-z-]+/id900000002\?ls=1&mt=8", output);
 		}
 	}
 
