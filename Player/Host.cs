@@ -70,6 +70,12 @@ public static class Host
 			case "send":
 				GameObject target = Named(args[0]);
 				if (!target) { Console.WriteLine(args[0] + " not found"); break; }
+				// Public methods only, as an inspector-wired event calls: private purchase results stay out of reach.
+				if (!target.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods().Any(m => m.Name == args[1])))
+				{
+					Console.WriteLine(args[1] + " is not a public method of " + args[0]);
+					break;
+				}
 				object value = null;
 				if (args.Length > 2) value = string.Join(" ", args.Skip(2).ToArray());
 				target.SendMessage(args[1], value, SendMessageOptions.DontRequireReceiver);

@@ -65,6 +65,9 @@ public class ServicesTests
 			string output = game.Run("wait 1", "send Controller PurchaseEnergy");
 			Assert.Contains("[store] purchase dino.energyrefill refused: not paid", output);
 			Assert.DoesNotContain("[log] purchase", output);
+			Controller.SharedController().DecreaseEnergy();
+			game.Run("send Controller PurchaseSuccessful dino.energyrefill");
+			Assert.Equal(7, Controller.SharedController().GetEnergyCount());
 		}
 	}
 
