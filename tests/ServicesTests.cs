@@ -117,7 +117,14 @@ public class ServicesTests
 		}
 		using (var game = new Game(RuntimePlatform.IPhonePlayer))
 		{
-			string output = game.Run("wait 1", "tap LeaderboardButton", "tap AchievementsButton") + ScoredRound(game);
+			string output = game.Run("wait 1", "show", "tap LeaderboardButton", "tap AchievementsButton");
+			Assert.Contains("WorldRankLabel: World Rank: 0", output);
+			output += ScoredRound(game);
+			Assert.Contains("WorldRankLabel: World Rank: 1", game.Run("show"));
+			string screen = game.Run("tap ProfileButton", "wait 1", "show");
+			Assert.Contains("HighScoreRank: World Rank: 1", screen);
+			Assert.Contains("TotalKillsRank: World Rank: 1", screen);
+			Assert.Contains("TotalScoreRank: World Rank: 1", screen);
 			Assert.Contains("[scores] game center signed in", output);
 			Assert.Contains("[scores] game center leaderboards", output);
 			Assert.Contains("[scores] game center achievements", output);
@@ -168,6 +175,8 @@ public class ServicesTests
 			Assert.Contains("[scene] AlertDemoScene", game.Run("gui Next"));
 			Assert.Contains("[scene] InAppDemoScene", game.Run("gui Previous"));
 			Assert.Contains("[scene] WFXDemoScene", game.Run("gui Previous"));
+			game.Run("gui Previous", "load InAppDemoScene");
+			Assert.DoesNotContain("[scene]", game.Run("wait 0.1"));
 		}
 	}
 

@@ -31,6 +31,9 @@ public class StartTests
 			Assert.DoesNotContain("RateButton/Sprite", screen);
 			Assert.True(Controller.SharedController().source.enabled);
 			Assert.True(Controller.SharedController().listener.enabled);
+			Assert.Contains("[audio] MenuMusic", game.Output);
+			Assert.DoesNotContain("MenuMusic", game.Run("load GamePlayScene1", "wait 1"));
+			Assert.Contains("[audio] MenuMusic", game.Run("load MainMenuScene", "wait 0.1"));
 		}
 	}
 

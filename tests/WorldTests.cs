@@ -223,6 +223,7 @@ public class WorldTests
 			Assert.False(Find("Plane").rigidbody.useGravity);
 			game.Run("send GameController ActivateRocket", "wait 3");
 			Assert.True(At("Rocket").y > 10);
+			Assert.Equal(At("Rocket"), At("Flame"));
 			Assert.Contains("Rocket not found", game.Run("wait 7", "where Rocket"));
 		}
 	}
@@ -341,7 +342,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void WfxHelpersFlickerTurnAndDeactivateAndTheLoadingSpriteSpins()
+	public void WfxHelpersFlickerTurnAndDeactivateTheLoadingSpriteSpinsAndTheBillboardFacesTheCamera()
 	{
 		using (var game = new Game(scene: "WFXDemoScene"))
 		{
@@ -353,6 +354,11 @@ public class WorldTests
 			Assert.Contains("Smoke at (2.0, 0.0, 5.0) inactive", game.Run("where Smoke"));
 			Assert.InRange(Find("RandomDir").transform.eulerAngles.y, 0.01f, 360f);
 			Assert.Equal(360f - 51f, group.transform.Find("LoadingSprite").localEulerAngles.z, 0);
+			Camera.main.transform.rotation = Quaternion.Euler(0, 0, 90);
+			game.Run("wait 0.02");
+			Vector3[] corners = Find("Billboard").GetComponent<ParticleSystemRenderer>().mesh.vertices;
+			Assert.Equal(4, corners.Length);
+			Assert.True(corners[0] == Quaternion.Euler(0, 0, 90) * new Vector3(-0.5f, -0.5f, 0));
 		}
 	}
 }

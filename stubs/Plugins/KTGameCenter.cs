@@ -1,6 +1,7 @@
 // Stands in for the KT Game Center plug-in (iOS leaderboards and achievements), a component of the
 // boot scene: one local player whose sign-in succeeds; submitted scores are kept in memory, the
-// best per board; each call prints a [scores] line.
+// best per board, and the local player's rank on the boards behind the three rank fields is worked
+// out from them; each call prints a [scores] line.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,6 +11,8 @@ public class KTGameCenter : MonoBehaviour
 	static KTGameCenter instance;
 
 	public int totalScoreRank, killingsRank, highScoreRank;
+	/// <summary>The ids of the boards behind the rank fields, as the boot scene gives them.</summary>
+	public string highScoreBoard, totalScoreBoard, totalKillsBoard;
 
 	readonly Dictionary<string, int> best = new Dictionary<string, int>();
 
@@ -50,6 +53,15 @@ public class KTGameCenter : MonoBehaviour
 		if (!best.TryGetValue(leaderboardId ?? "", out old) || score > old)
 			best[leaderboardId ?? ""] = score;
 		Console.WriteLine("[scores] game center submit " + leaderboardId + " " + score + " (best " + best[leaderboardId ?? ""] + ")");
+		highScoreRank = Rank(highScoreBoard);
+		totalScoreRank = Rank(totalScoreBoard);
+		killingsRank = Rank(totalKillsBoard);
+	}
+
+	/// <summary>The local player's rank on a board: 1, the only player, once it has a score; 0 before.</summary>
+	int Rank(string leaderboardId)
+	{
+		return best.ContainsKey(leaderboardId ?? "") ? 1 : 0;
 	}
 
 	public void SubmitAchievement(int percent, string achievementId, bool showBanner)

@@ -78,11 +78,12 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			Animation anim = c as Animation;
 			ParticleSystem ps = c as ParticleSystem;
-			// Animations and particle systems play when their object becomes live (Unity's play-automatically / play-on-awake).
-			if ((anim != null || ps != null) && !c.destroyed)
+			AudioSource audio = c as AudioSource;
+			// Animations, particle systems and audio sources play when their object becomes live (Unity's play-automatically / play-on-awake).
+			if ((anim != null || ps != null || audio != null) && !c.destroyed)
 			{
 				if (building > 0) toWake.Add(c.gameObject);
-				else if (c.gameObject.live) { if (anim != null) anim.AutoPlay(); else ps.Play(); }
+				else if (c.gameObject.live) { if (anim != null) anim.AutoPlay(); else if (ps != null) ps.Play(); else audio.Enabled(true); }
 			}
 			if (mb == null || mb.destroyed) return;
 			if (building > 0) { toWake.Add(mb.gameObject); return; }

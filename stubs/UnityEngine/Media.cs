@@ -1,6 +1,6 @@
 // Stands in for Unity's rendering, audio and animation, plainly: cameras and renderer
 // visibility, lights and render settings, meshes and materials, particle systems, audio sources
-// that print what they play, and legacy animation with named clips. Nothing is drawn.
+// that print what they play (playOnAwake ones when enabled), and legacy animation with named clips. Nothing is drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,6 +65,13 @@ namespace UnityEngine
 	{
 		Vector3[] points = new Vector3[0];
 		public Vector3[] vertices { get { return (Vector3[])points.Clone(); } set { points = (Vector3[])value.Clone(); } }
+		/// <summary>A blank mesh by name, but for Unity's built-in Quad: the four corners of a unit square facing -z.</summary>
+		internal static Mesh Named(string name)
+		{
+			Mesh m = new Mesh { name = name };
+			if (name == "Quad") m.points = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0) };
+			return m;
+		}
 	}
 
 	public enum LightShadows { None, Hard, Soft }
@@ -126,6 +133,8 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; Console.WriteLine("[audio] " + (clip == null ? "(no clip)" : clip.name)); }
 		public void PlayOneShot(AudioClip c) { Console.WriteLine("[audio] " + c.name); }
 		public void Stop() { isPlaying = false; }
+		/// <summary>Plays its clip when it goes live or is enabled with playOnAwake, and stops when disabled, as Unity does.</summary>
+		internal void Enabled(bool on) { if (!on) Stop(); else if (playOnAwake && clip != null && enabled && gameObject.live && !isPlaying) Play(); }
 	}
 
 	public class AudioListener : Behaviour { }

@@ -162,6 +162,7 @@ namespace UnityEngine
 				if (value == enabledFlagValue) return;
 				enabledFlagValue = value;
 				if (this is MonoBehaviour && gameObject != null && !destroyed) Engine.EnabledChanged((MonoBehaviour)this);
+				else if (this is AudioSource && gameObject != null && !destroyed) ((AudioSource)this).Enabled(value);
 			}
 		}
 	}

@@ -54,7 +54,8 @@ namespace UnityEngine
 			go.tag = (string)e.Attribute("tag") ?? "Untagged";
 			go.layer = (int?)e.Attribute("layer") ?? 0;
 			go.activeSelfFlag = (bool?)e.Attribute("active") ?? true;
-			if (parent != null) go.transform.parent = parent;
+			// A child's position, rotation and scale are local, as in a prefab; one without them sits at its parent's origin.
+			if (parent != null) { go.transform.parent = parent; go.transform.localPosition = Vector3.zero; go.transform.localRotation = Quaternion.identity; go.transform.localScale = Vector3.one; }
 			if (e.Attribute("position") != null) go.transform.localPosition = (Vector3)Parse(typeof(Vector3), (string)e.Attribute("position"), null);
 			if (e.Attribute("rotation") != null) go.transform.localEulerAngles = (Vector3)Parse(typeof(Vector3), (string)e.Attribute("rotation"), null);
 			if (e.Attribute("scale") != null) go.transform.localScale = (Vector3)Parse(typeof(Vector3), (string)e.Attribute("scale"), null);
@@ -119,6 +120,7 @@ namespace UnityEngine
 			}
 			if (type == typeof(AudioClip)) return AudioClip.Placeholder(text);
 			if (type == typeof(AnimationClip)) return AnimationClip.Placeholder(text);
+			if (type == typeof(Mesh)) return Mesh.Named(text);
 			if (typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject go = Lookup(roots, text);

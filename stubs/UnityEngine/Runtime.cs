@@ -134,7 +134,7 @@ namespace UnityEngine
 	{
 		static List<string> drawing = new List<string>();
 		public static List<string> drawn = new List<string>();
-		/// <summary>Host hook: the label of the button to press on the next frame.</summary>
+		/// <summary>Host hook: the label of the button to press on the next frame; the press lasts that frame.</summary>
 		public static string press;
 
 		public static void Box(Rect position, string text) { drawing.Add("box: " + text); }
@@ -146,7 +146,7 @@ namespace UnityEngine
 			return true;
 		}
 		internal static void BeginFrame() { drawing = new List<string>(); }
-		internal static void EndFrame() { drawn = drawing; }
+		internal static void EndFrame() { drawn = drawing; press = null; }
 		internal static void Reset() { drawing = new List<string>(); drawn = new List<string>(); press = null; }
 	}
 
