@@ -122,9 +122,7 @@ public class ServicesTests
 			output += ScoredRound(game);
 			Assert.Contains("WorldRankLabel: World Rank: 1", game.Run("show"));
 			string screen = game.Run("tap ProfileButton", "wait 1", "show");
-			Assert.Contains("HighScoreRank: World Rank: 1", screen);
-			Assert.Contains("TotalKillsRank: World Rank: 1", screen);
-			Assert.Contains("TotalScoreRank: World Rank: 1", screen);
+			foreach (string board in new[] { "HighScore", "TotalKills", "TotalScore" }) Assert.Contains(board + "Rank: World Rank: 1", screen);
 			Assert.Contains("[scores] game center signed in", output);
 			Assert.Contains("[scores] game center leaderboards", output);
 			Assert.Contains("[scores] game center achievements", output);
