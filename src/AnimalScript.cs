@@ -26,7 +26,7 @@ public class AnimalScript : MonoBehaviour {
 			else if(animalType == AnimalType.kLion){
 				dir = transform.TransformDirection(Vector3.left); 
 			}
-			transform.Translate(dir * Time.deltaTime * 4);
+			transform.Translate(dir * Time.deltaTime * 4, Space.World);
 		}
 	}
 
@@ -41,7 +41,8 @@ public class AnimalScript : MonoBehaviour {
 				animName = "roar";
 			}
 			this.animation.Play(animName);
-			StartCoroutine(ToggleHit());
+			StopCoroutine("ToggleHit");
+			StartCoroutine("ToggleHit");
 			GoatController.SharedController().Hit(transform.gameObject, false);
 		}
 	}

@@ -39,7 +39,7 @@ public class CameraScript : MonoBehaviour {
 		}
 		if(startingRotation){
 			transform.RotateAround(target.position, Vector3.down, 2.5f);
-			if(transform.localEulerAngles.y >= 0 && transform.localEulerAngles.y <= 1){
+			if(transform.localEulerAngles.y >= 0 && transform.localEulerAngles.y < 2.5f){
 				startingRotation =false;
 				posDiff = new Vector3(transform.localPosition.x - target.localPosition.x,transform.localPosition.y - target.localPosition.y,transform.localPosition.z - target.localPosition.z);
 				angleDiff = new Vector3(transform.localEulerAngles.x-target.localEulerAngles.x,transform.localEulerAngles.y-target.localEulerAngles.y,transform.localEulerAngles.z-target.localEulerAngles.z);

@@ -34,7 +34,7 @@ public class DinosourScript : MonoBehaviour
 	            dir = transform.TransformDirection(Vector3.right);
 	        }
 
-	        transform.Translate(dir * Time.deltaTime * 4);
+	        transform.Translate(dir * Time.deltaTime * 4, Space.World);
 	    }
 	}
     
@@ -53,9 +53,9 @@ public class DinosourScript : MonoBehaviour
 		        animation.Play("bite");
 		    }
 
-		    // Each new contact with the player starts another timer, so an earlier timer can
-		    // resume walking early.
-		    StartCoroutine( ToggleHit() );
+		    // Each new contact with the player restarts the timer.
+		    StopCoroutine( "ToggleHit" );
+		    StartCoroutine( "ToggleHit" );
 		    GoatController.SharedController().Hit(gameObject, false);
 		}
 	}

@@ -634,7 +634,7 @@ public class GameController : MonoBehaviour {
 		explosionEffect.transform.position = obj.transform.position;
 		explosionEffect.SetActive(true);
 		
-		StartCoroutine(RemoveExplosion(3.0f));
+		StartCoroutine("RemoveExplosion", 3.0f);
 		StartCoroutine(RemoveExplosive(obj, 1.0f));
 	}
 	
@@ -654,7 +654,7 @@ public class GameController : MonoBehaviour {
 		} else {
 			if(canPlaceBomb) {
 				countingLabel.text = "Sorry, you only get\n 4 per round";
-				if(Controller.SharedController().isProVersion) {
+				if(Controller.SharedController().IsUnlimitedDynamitePurchased() || Controller.SharedController().isProVersion) {
 					countingLabel.text = "Sorry, you only get\n 8 per round";
 				}
 				StartCoroutine(RemoveMsg());

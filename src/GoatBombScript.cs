@@ -49,7 +49,7 @@ public class GoatBombScript : MonoBehaviour
 				eff.transform.parent = transform.parent;
 				eff.SetActive(true);
 				StartCoroutine(RemoveObject(1.5f));
-				StartCoroutine(EndExplosion(2.5f,eff));
+				Destroy(eff, 2.5f);
 			}
 			StartCoroutine(StartExplosion());
 		}
@@ -64,7 +64,7 @@ public class GoatBombScript : MonoBehaviour
 		eff.transform.parent = transform.parent;
 		eff.SetActive(true);
 		StartCoroutine(RemoveObject(1.5f));
-		StartCoroutine(EndExplosion(2.5f,eff));
+		Destroy(eff, 2.5f);
 		StartCoroutine(StartExplosion());
 	}
 	

@@ -644,6 +644,7 @@ public class GoatController : MonoBehaviour
 	{	
 		string objName = obj.name;		
 		int score = 0;
+		int lastKillings = totalKillings;
 		string displayObjectName = string.Empty;
 		GameObject fxObj = null;
 		
@@ -671,7 +672,7 @@ public class GoatController : MonoBehaviour
 			SoundManager.SharedController().PlayPumpkinCarrotSound();			
 			fxObj = cityEffects[9];
 		}
-		else if(objName.Contains("Car"))
+		else if(objName.Contains("Car") && !objName.Contains("Cargo") && !objName.Contains("Cart"))
 		{
 			score = 10;
 			displayObjectName = "Car";
@@ -804,7 +805,7 @@ public class GoatController : MonoBehaviour
 			displayObjectName = "Sofa";
 			SoundManager.SharedController().PlayWoodSound();			
 		}
-		else if(objName.Contains("Bar") || objName.Contains("bar"))
+		else if((objName.Contains("Bar") || objName.Contains("bar")) && !objName.Contains("Road_Barrier"))
 		{
 			score = 5;
 			displayObjectName = "Bar";
@@ -955,7 +956,7 @@ public class GoatController : MonoBehaviour
 			displayObjectName = "Pallet";
 			SoundManager.SharedController().PlayPalletClip();			
 		}		
-		else if(objName.Contains("Box"))
+		else if(objName.Contains("Box") && !objName.Contains("IceCreamBox"))
 		{
 			score = 1;
 			displayObjectName = "Box";
@@ -1436,11 +1437,11 @@ public class GoatController : MonoBehaviour
 			StartCoroutine(HideEffect(4f, fxObj));			
 		}		
 		
-		if(totalKillings == 20)
+		if(totalKillings == 20 && totalKillings != lastKillings)
 		{
 			SoundManager.SharedController().PlayAnimals20Sound();
 		}
-		else if(totalKillings == 60)
+		else if(totalKillings == 60 && totalKillings != lastKillings)
 		{
 			SoundManager.SharedController().PlayAnimals60Sound();
 		}		
@@ -1599,7 +1600,7 @@ public class GoatController : MonoBehaviour
 			{
 				objName = "People";
 			}
-			else if(objName.Contains("Tree") || objName.Contains("tree"))
+			else if((objName.Contains("Tree") || objName.Contains("tree")) && !objName.Contains("Streetlight"))
 			{
 				objName = "Tree";
 			}
@@ -1734,6 +1735,7 @@ public class GoatController : MonoBehaviour
 					if(fireworks && !isFireworksPlayed && !fireworks.activeSelf)
 					{
 						isFireworksPlayed = true;
+						fireworks.SetActive(true);
 						base.StartCoroutine(HideEffect(4f, fireworks));			
 					}
 				}	
@@ -1968,10 +1970,10 @@ public class GoatController : MonoBehaviour
 		{
 			RaycastHit hit;		
 			
-			LayerMask pelletLayerMask1 = 9;
+			LayerMask pelletLayerMask1 = 1 << 9;
 			pelletLayerMask1 = ~pelletLayerMask1;
 			
-			LayerMask pelletLayerMask2 = 16;
+			LayerMask pelletLayerMask2 = 1 << 16;
 			pelletLayerMask2 = ~pelletLayerMask2;
 			float yPos = this.transform.position.y + 0.2f;
 			
@@ -1984,7 +1986,7 @@ public class GoatController : MonoBehaviour
 			}
 			
 			lastRaycastValue = Physics.Raycast(new Vector3(this.transform.position.x, yPos, this.transform.position.z), 
-								-Vector3.up, out hit, distToGround , pelletLayerMask1 | pelletLayerMask2);	
+								-Vector3.up, out hit, distToGround , pelletLayerMask1 & pelletLayerMask2);	
 		}		
 	
 		return lastRaycastValue;
@@ -2005,7 +2007,7 @@ public class GoatController : MonoBehaviour
 		if (Physics.Raycast(ray, out hit, 10.0f))
 		{
 			Quaternion targetRotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;   
-    		targetRotation.eulerAngles = new Vector3(targetRotation.eulerAngles.x, targetRotation.eulerAngles.y, transform.rotation.z);
+    		targetRotation.eulerAngles = new Vector3(targetRotation.eulerAngles.x, targetRotation.eulerAngles.y, transform.eulerAngles.z);
     		transform.rotation  = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * 5.0f);
        }		
 	}

@@ -60,9 +60,9 @@ public class Huey : MonoBehaviour {
 			// frozen hover.
 			if (transform.localPosition.y > -0.1f && OnlyUpDown) {
 				rigidbody.AddForce(Vector3.down * 10);
-				if (transform.localPosition.y < 0 && !rigidbody.isKinematic) {
-					rigidbody.isKinematic = true;
-				}
+			}
+			if (transform.localPosition.y < 0 && OnlyUpDown && !rigidbody.isKinematic) {
+				rigidbody.isKinematic = true;
 			}
 		}
 	}

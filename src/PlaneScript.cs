@@ -72,7 +72,7 @@ public class PlaneScript : MonoBehaviour
 		rigidbody.useGravity = false;
 		collider.isTrigger = true;
 		transform.eulerAngles = new Vector3(0, 0, 0);
-		if(!isBeingHit) {
+		if(gameObject.GetComponent<hoMove>()) {
 			gameObject.GetComponent<hoMove>().StartMove();
 		}
 	}

@@ -240,7 +240,7 @@ public class SoundManager : MonoBehaviour
 		int key = PlayerPrefs.GetInt ("RandomSoundKey");
 		key ++;
 		if (key > 1) {
-			key = 1;
+			key = 0;
 		}
 		PlayerPrefs.SetInt ("RandomSoundKey", key);
 		PlayerPrefs.Save ();

@@ -16,7 +16,7 @@ public class SpiderScript : MonoBehaviour
 	{
 		if(!isHit)
 		{
-			transform.Translate(-transform.forward * Time.deltaTime * 4);
+			transform.Translate(-transform.forward * Time.deltaTime * 4, Space.World);
 		}
 	}
 	
@@ -27,7 +27,8 @@ public class SpiderScript : MonoBehaviour
 			isHit = true;
 			animation.Stop();
 			animation.Play("attack");
-			StartCoroutine(ToggleHit());
+			StopCoroutine("ToggleHit");
+			StartCoroutine("ToggleHit");
 			GoatController.SharedController().Hit(gameObject, false);
 		}
 	}

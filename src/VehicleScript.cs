@@ -93,7 +93,7 @@ public class VehicleScript : MonoBehaviour
 		{	
 			StopCoroutine("MoveTrain");
 			StopCoroutine("Reset");
-			StartCoroutine(Reset());
+			StartCoroutine("Reset");
 			isBeingHit = true;
 			shouldStop = true;
 		}

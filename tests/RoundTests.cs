@@ -56,6 +56,12 @@ public class RoundTests
 			Assert.False(Camera.main.GetComponent<CameraScript>().startingRotation);
 		}
 		using (var game = Round(dino: 3)) Assert.Equal("Dino_3(Clone)", Goat.model.name);
+		using (var game = Round())
+		{
+			Camera.main.transform.localEulerAngles = new Vector3(20, 1.7f, 0);
+			game.Run("wait 4");
+			Assert.False(Camera.main.GetComponent<CameraScript>().startingRotation);
+		}
 	}
 
 	[Fact]
@@ -183,6 +189,9 @@ public class RoundTests
 			Assert.True(int.Parse(GC.scoreLabel.text) >= 35);
 			game.Run("wait 0.5");
 			Assert.False(Active("GoatBomb(Clone)"));
+			Assert.True(Active("Effect(Clone)"));
+			game.Run("wait 1");
+			Assert.False(Active("Effect(Clone)"));
 		}
 	}
 
@@ -350,6 +359,8 @@ public class RoundTests
 			Goat.Hit(tree);
 			Assert.Equal((before + 20) + "/1000", GC.bombsLabel.text);
 		}
+		using (var game = Round(3, 3))
+			Assert.Contains("ProgressLabel: 1/30", Hit(game, "Streetlight"));
 	}
 
 	[Fact]
