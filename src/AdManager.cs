@@ -15,6 +15,8 @@ public class AdManager : MonoBehaviour {
 		if (sharedInstance == null) {
 			sharedInstance = this;
 			DontDestroyOnLoad(gameObject);
+		} else {
+			Destroy(gameObject);
 		}
 		StartCoroutine(StartHeyzap()); 
 	}
@@ -134,6 +136,7 @@ public class AdManager : MonoBehaviour {
 		} else if (Application.platform == RuntimePlatform.Android) {
 			Debug.Log("canDisplayVideo= " + canDisplayVideoAd);
 			if(canDisplayVideoAd){
+				canDisplayVideoAd = false;
 				Chartboost.showRewardedVideo(CBLocation.Default);
 			}else{
 				Controller.SharedController().CreateWindow(Window.WindowType.kNoAd,3);

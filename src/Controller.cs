@@ -1010,7 +1010,7 @@ public class Controller : MonoBehaviour
 		{
 			float osVersion = -1;
 			string iOSVersion = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-			float.TryParse(iOSVersion.Substring(0, 1), out osVersion);
+			float.TryParse(iOSVersion.Split('.')[0], out osVersion);
 		
 			return osVersion;
 		}
@@ -1063,19 +1063,20 @@ public class Controller : MonoBehaviour
 	
 	public void SetTotalScore(int score)
 	{
-		score += GetTotalScore();
+		int lastScore = GetTotalScore();
+		score += lastScore;
 
 		SaveValue(totalScoreKey, score);
 		
-		if (score >= 500000 && score <= 501000)
+		if (score >= 500000 && lastScore < 500000)
 		{
 			KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.rhino.simulator.score500000", true);
 		}
-		else if (score >= 200000 && score <= 201000)
+		else if (score >= 200000 && lastScore < 200000)
 		{
 			KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.rhino.simulator.score200000", true);
 		}
-		else if (score >= 100000 && score <= 101000)
+		else if (score >= 100000 && lastScore < 100000)
 		{
 			KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.rhino.simulator.score100000", true);	
 		}
@@ -1088,13 +1089,14 @@ public class Controller : MonoBehaviour
 	
 	public void SetTotalKills(int kills)
 	{
-		kills += GetTotalKills();
+		int lastKills = GetTotalKills();
+		kills += lastKills;
 		
-		if (kills >= 500 && kills <= 600)
+		if (kills >= 500 && lastKills < 500)
 		{
 			KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.rhino.simulator.smash500", true);
 		}
-		else if (kills >= 100 && kills <= 130)
+		else if (kills >= 100 && lastKills < 100)
 		{
 			KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.rhino.simulator.smash100", true);
 		}
@@ -1188,7 +1190,7 @@ public class Controller : MonoBehaviour
 				}
 
 				SaveValue(energyKey, energy);
-				SaveValue(lastTimeKey, seconds);
+				SaveValue(lastTimeKey, prevTime + eCounts * refillTime);
 			}
 		}
 
@@ -1255,7 +1257,7 @@ public class Controller : MonoBehaviour
 			
 			int eCounts = timeDiff / refillTime;
 			
-			int curEnergy = GetEnergyCount() + eCounts;
+			int curEnergy = GetValue(energyKey) + eCounts;
 			
 			if (curEnergy >= 8)
 			{
@@ -1263,7 +1265,7 @@ public class Controller : MonoBehaviour
 			}
 
 			SaveValue(energyKey, curEnergy);
-			SaveValue(lastTimeKey, seconds);
+			SaveValue(lastTimeKey, prevTime + eCounts * refillTime);
 		}
 	}
 

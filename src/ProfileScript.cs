@@ -35,7 +35,7 @@ public class ProfileScript : MonoBehaviour
 			highScoreWorldRankLabel.text = "World Rank: " + KTGameCenter.SharedCenter ().highScoreRank;
 		}
 
-		if (Controller.SharedController ().isAmazon) {
+		if (Controller.SharedController () && Controller.SharedController ().isAmazon) {
 			totalKillsWorldRankLabel.gameObject.SetActive (false);
 			totalScoreWorldRankLabel.gameObject.SetActive (false);
 			highScoreWorldRankLabel.gameObject.SetActive (false);

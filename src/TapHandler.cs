@@ -108,6 +108,9 @@ public class TapHandler : MonoBehaviour {
 			break;
 		
 		case "RestartButton":
+			if(GameController.SharedController().loadingLabel.gameObject.activeSelf)
+				break;
+			
 			if(!Controller.SharedController().DecreaseEnergy())
 			{
 				LaunchLowEnergyWindow();
@@ -118,9 +121,6 @@ public class TapHandler : MonoBehaviour {
 			{
 				GameController.SharedController().CalculateAndSubmitScore();
 			}
-			
-			if(GameController.SharedController().loadingLabel.gameObject.activeSelf)
-				break;
 			
 			Time.timeScale = 1;	
 			AdManager.SharedController();

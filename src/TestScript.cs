@@ -14,11 +14,12 @@ public class TestScript : MonoBehaviour {
 
     void OnEnable()
     {
-        StartCoroutine(RegisterForAlertView());
+        StartCoroutine("RegisterForAlertView");
     }
 
     void OnDisable()
     {
+        StopCoroutine("RegisterForAlertView");
         KTAlertView.sharedInstance.AlertViewReturned -= AlertViewDelegate;
     }
 

@@ -255,9 +255,7 @@ public class Window : MonoBehaviour {
 		}
 		else
 		{
-			// The first countdown uses GetTimeDiff as it is; Update replaces this text on the next
-			// frame with refillTime minus that difference.
-			int refillTime = Controller.SharedController().GetTimeDiff();
+			int refillTime = Controller.SharedController().refillTime - Controller.SharedController().GetTimeDiff();
 			int minutes = refillTime / 60;
 			int seconds = refillTime % 60;
 			messageLabel.text = "You have " + energyCount + " energy.\n Energy will recharge\n in " + minutes + " minutes\n and " + seconds + " seconds.";

@@ -229,6 +229,10 @@ public class MenuTests
 			screen = game.Run("wait 0.02", "show");
 			Assert.Contains("Energy8: GreenBar", screen);
 			Assert.Equal(8, C.GetEnergyCount());
+			for (int i = 0; i < 3; i++) C.DecreaseEnergy();
+			TimePasses(2 * C.refillTime + 10);
+			C.UpdateEnergy();
+			Assert.Equal(7, C.GetEnergyCount());
 		}
 	}
 

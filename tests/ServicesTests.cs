@@ -48,6 +48,13 @@ public class ServicesTests
 			Assert.Contains("[ad] chartboost rewarded video", game.Run("tap InAppButton"));
 			Assert.Contains("Message: Energy is full.", game.Run("tap HomeButton", "wait 1", "tap EnergyButton1", "show"));
 		}
+		using (var game = new Game())
+		{
+			game.Run("wait 1", "load FirstScene", "wait 0.04");
+			for (int i = 0; i < 2; i++) Controller.SharedController().DecreaseEnergy();
+			AdManager.SharedController().ShowChartboostVideo();
+			Assert.Equal(7, Controller.SharedController().GetEnergyCount());
+		}
 	}
 
 	// E2
