@@ -282,10 +282,10 @@ public class Controller : MonoBehaviour
 		
 		KTInApp.SharedController().InitializeInApps(inappIds, names, false,false);
 		
-		KTInApp.SharedController().KTPurchaseSuccessful += new KTInApp.PurchaseSuccessful(PurchaseSuccessful);
-		KTInApp.SharedController().KTPurchaseFailed += new KTInApp.PurchaseFailed(PurchaseFailed);
-		KTInApp.SharedController().KTRestorePurchaseSuccessful += new KTInApp.RestorePurchaseSuccessful(RestoreSuccessful);
-		KTInApp.SharedController().KTRestorePurchaseFailed += new KTInApp.RestorePurchaseFailed(RestoreFailed);
+		KTInApp.SharedController().KTPurchaseSuccessful += PurchaseSuccessful;
+		KTInApp.SharedController().KTPurchaseFailed += PurchaseFailed;
+		KTInApp.SharedController().KTRestorePurchaseSuccessful += RestoreSuccessful;
+		KTInApp.SharedController().KTRestorePurchaseFailed += RestoreFailed;
 	}
 	
 	private void authenticationSucceededEvent(string param)

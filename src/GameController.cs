@@ -117,8 +117,7 @@ public class GameController : MonoBehaviour {
 			Controller.SharedController().source.enabled = false;
 			Controller.SharedController().listener.enabled = false;
 
-			int val = Controller.SharedController().GetEnergyCount();
-			float per = (float)val/(float)8;
+			Controller.SharedController().GetEnergyCount();
 			
 			if(Controller.SharedController().IsUnlimitedDynamitePurchased() || Controller.SharedController().isProVersion) {
 				maxBombCount = 8;
@@ -171,8 +170,7 @@ public class GameController : MonoBehaviour {
 		total++;
 		
 		float per = (float)(oldTotalScore - (total-1)*Controller.SharedController().levelChangeValue)/Controller.SharedController().levelChangeValue;
-		float val = per;
-		levelBar.value = val;
+		levelBar.value = per;
 		levelLabel.text = "Level " + level;
 	}
 	
@@ -338,8 +336,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	IEnumerator RemoveLoadingLabel() {
-		float waitTime = 7.0f;
-		yield return new WaitForSeconds(waitTime);
+		yield return new WaitForSeconds(7.0f);
 		if(loadingLabel.gameObject.activeSelf) {
 			loadingLabel.gameObject.SetActive(false);
 		}

@@ -384,14 +384,9 @@ public class GoatController : MonoBehaviour
 			return;
 		}
 		
-		Rigidbody body = null;
-		Transform trans = null;		
-		float explosionForce = 100000f;
-		
-		explosionForce = 200f;
-		
-		body = rigidbody;
-		trans = transform;
+		Rigidbody body = rigidbody;
+		Transform trans = transform;
+		float explosionForce = 200f;
 		
 		if(state == GoatState.kGoatStateWalking || 
 			state == GoatState.kGoatStateRunning || state == GoatState.kGoatStateAttack)
@@ -1728,7 +1723,7 @@ public class GoatController : MonoBehaviour
 				}
 				coinLabel.text = string.Empty + achCount + "/" + Controller.SharedController().GetMissionCount();
 				print("achCount= " + achCount + " name= " + objName);
-				float missionCount = (float)Controller.SharedController().GetMissionCount();
+				float missionCount = Controller.SharedController().GetMissionCount();
 				if(achCount >= missionCount)
 				{
 					GameController.SharedController().EndMissions(false);							

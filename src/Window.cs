@@ -83,7 +83,7 @@ public class Window : MonoBehaviour {
 		
 		// Remaining seconds are refillTime minus the elapsed difference, recomputed every frame so
 		// the countdown ticks down.
-		if((int)windowType == (int)WindowType.kEnergy)
+		if(windowType == WindowType.kEnergy)
 		{
 			int refillTime = Controller.SharedController().refillTime - Controller.SharedController().GetTimeDiff();
 			int energyCount = Controller.SharedController().GetEnergyCount();
