@@ -241,7 +241,7 @@ public class GameController : MonoBehaviour {
 			} else if(score >= 1000 && score <= 1100) {
 				KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.rhino.simulator.score1000", true);	
 			}
-			scoreLabel.text = string.Empty + score;
+			scoreLabel.text = score.ToString();
 			if(!name.Equals(string.Empty)) {
 				bonusLabel.gameObject.SetActive(true);
 			}
@@ -309,14 +309,14 @@ public class GameController : MonoBehaviour {
 		if(!isRocketLaunched) {
 			isRocketLaunched = true;
 			countingLabel.gameObject.SetActive(true);
-			countingLabel.text = string.Empty + rocketCount;
+			countingLabel.text = rocketCount.ToString();
 			InvokeRepeating("StartRocketCount", 1.0f, 1.0f);
 		}
 	}
 	
 	void StartRocketCount() {
 		rocketCount--;
-		countingLabel.text = string.Empty + rocketCount;
+		countingLabel.text = rocketCount.ToString();
 		if(rocketCount == 0) {
 			CancelInvoke("StartRocketCount");
 			countingLabel.gameObject.SetActive(false);

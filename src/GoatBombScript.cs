@@ -21,7 +21,7 @@ public class GoatBombScript : MonoBehaviour
 		counterLabel = GameController.SharedController().countingLabel;
 		
 		
-		counterLabel.text = string.Empty + counter;
+		counterLabel.text = counter.ToString();
 		
 		effect.SetActive(false);
 		
@@ -37,7 +37,7 @@ public class GoatBombScript : MonoBehaviour
 	void StartCount()
 	{
 		counter--;
-		counterLabel.text = string.Empty + counter;
+		counterLabel.text = counter.ToString();
 		if(counter == 0)
 		{
 			counterLabel.text = string.Empty;

@@ -1721,7 +1721,7 @@ public class GoatController : MonoBehaviour
 				{
 					achCount = Controller.SharedController().GetMissionCount();
 				}
-				coinLabel.text = string.Empty + achCount + "/" + Controller.SharedController().GetMissionCount();
+				coinLabel.text = achCount + "/" + Controller.SharedController().GetMissionCount();
 				print("achCount= " + achCount + " name= " + objName);
 				float missionCount = Controller.SharedController().GetMissionCount();
 				if(achCount >= missionCount)
@@ -1731,7 +1731,7 @@ public class GoatController : MonoBehaviour
 					{
 						isFireworksPlayed = true;
 						fireworks.SetActive(true);
-						base.StartCoroutine(HideEffect(4f, fireworks));			
+						StartCoroutine(HideEffect(4f, fireworks));			
 					}
 				}	
 			}			
@@ -1783,7 +1783,7 @@ public class GoatController : MonoBehaviour
 			}						
 			
 			StopCoroutine("BecomeIdleAgain2");
-			base.StartCoroutine(BecomeIdleAgain2(animLength));				
+			StartCoroutine(BecomeIdleAgain2(animLength));				
 		}
 	}
 	
@@ -1807,16 +1807,16 @@ public class GoatController : MonoBehaviour
 			
 			SoundManager.SharedController().PlayGoatJumpSound();			
 			
-			base.StartCoroutine(ChangeToNormalAnim(t * 1));
+			StartCoroutine(ChangeToNormalAnim(t * 1));
 						
 			
 			if(animNumber == 7)
 			{
-				base.StartCoroutine(JumpDown(t * 0.5f));	
+				StartCoroutine(JumpDown(t * 0.5f));	
 			}
 			else if(animNumber == 10)
 			{
-				base.StartCoroutine(JumpDown(t * 0.25f));	
+				StartCoroutine(JumpDown(t * 0.25f));	
 			}
 		}
 	}
@@ -1855,7 +1855,7 @@ public class GoatController : MonoBehaviour
 			
 			PlayAnimation(5);	
 					
-			base.StartCoroutine(ExplodeDown(1.5f));			
+			StartCoroutine(ExplodeDown(1.5f));			
 		}
 	}
 	
@@ -1889,10 +1889,10 @@ public class GoatController : MonoBehaviour
 			StopCoroutine("BecomeIdleAgain2");
 			
 			
-			base.StartCoroutine(BecomeIdleAgain2(animLength));	
-			base.StartCoroutine(HideFootball(animLength * 0.42f));	
+			StartCoroutine(BecomeIdleAgain2(animLength));	
+			StartCoroutine(HideFootball(animLength * 0.42f));	
 			
-			base.StartCoroutine(CreateBomb(animLength * 0.42f));
+			StartCoroutine(CreateBomb(animLength * 0.42f));
 			
 			ShowSmokePuff(false);			
 		}
@@ -2112,7 +2112,7 @@ public class GoatController : MonoBehaviour
 		RaycastHit hit;				
 		int layerMask = 1 << 13;
 
-		if (UnityEngine.Physics.Raycast(transform.position, -Vector3.up, out hit, 1, layerMask))
+		if (Physics.Raycast(transform.position, -Vector3.up, out hit, 1, layerMask))
 		{			
 			if (hit.transform.tag == "PalletTag")
 			{				
