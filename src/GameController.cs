@@ -254,7 +254,7 @@ public class GameController : MonoBehaviour {
 		msgLabel.text = "Time Extended";
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideTimeMessage());
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
 	
@@ -266,7 +266,7 @@ public class GameController : MonoBehaviour {
 		msgLabel.text = "Time Reduced";
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideTimeMessage());
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
 	
@@ -330,7 +330,7 @@ public class GameController : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator HideLoadingLabel() {
+	IEnumerator HideTimeMessage() {
 		yield return new WaitForSeconds(1.0f);
 		msgLabel.gameObject.SetActive(false);
 	}

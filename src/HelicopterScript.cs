@@ -82,11 +82,11 @@ public class HelicopterScript : MonoBehaviour {
 			expl.SetActive(true);
 			// The spawned effect is placed at the current position, and the helicopter itself is
 			// removed 0.5 s later.
-			StartCoroutine(DestroyPlane());
+			StartCoroutine(DestroyHelicopter());
 			SoundManager.SharedController().PlayExplosionSound();
 		}
 	}
-	IEnumerator DestroyPlane() {
+	IEnumerator DestroyHelicopter() {
 		yield return new WaitForSeconds(0.5F);
 		Destroy(gameObject);
 	}

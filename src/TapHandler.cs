@@ -434,25 +434,25 @@ public class TapHandler : MonoBehaviour {
 		}
 		if(Controller.SharedController())
 		{
-			bool isClockLocked = true;
+			bool isDinoLocked = true;
 			int currentUserLevel = Controller.SharedController().GetLevel();
 			
 			if(num == 2)
 			{
 				if(currentUserLevel >= 50)
 				{
-					isClockLocked = false;
+					isDinoLocked = false;
 				}
 			}
 			else if(num == 3)
 			{
 				if(currentUserLevel >= 100)
 				{
-					isClockLocked = false;
+					isDinoLocked = false;
 				}
 			}
 			
-			if(Controller.SharedController().isProVersion || !isClockLocked)
+			if(Controller.SharedController().isProVersion || !isDinoLocked)
 			{
 				Controller.SharedController().dinoNumber = num;
 				Resources.UnloadUnusedAssets();
