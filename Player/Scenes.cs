@@ -14,7 +14,7 @@ public static class Scenes
 		"MapsScene", "MissionSelectScene", "ProfileScene",
 		"GamePlayScene1", "GamePlayScene2", "GamePlayScene3", "GamePlayScene4", "GamePlayScene5", "GamePlayScene6",
 		"WFXDemoScene",
-		// demo scenes of the services area (ads, purchases, alert, scene switcher) go below
+		// demo scenes of the store and alert plug-ins
 		"InAppDemoScene", "AlertDemoScene",
 	};
 

@@ -39,7 +39,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C1_RoundStartShowsTheHudThenHidesTheTipOnPhones()
+	public void RoundStartShowsTheHudThenHidesTheTipOnPhones()
 	{
 		using (var game = new Game())
 		{
@@ -65,7 +65,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C2_JoystickRunsAndWalksJumpLandsAttackPlays()
+	public void JoystickRunsAndWalksJumpLandsAttackPlays()
 	{
 		using (var game = Round())
 		{
@@ -90,7 +90,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C3_WalkingIntoThingsScoresWithLabelSoundAndEffect()
+	public void WalkingIntoThingsScoresWithLabelSoundAndEffect()
 	{
 		using (var game = Round())
 		{
@@ -108,7 +108,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C4_TimeOutEndsTheRoundAndSavesScores()
+	public void TimeOutEndsTheRoundAndSavesScores()
 	{
 		using (var game = Round())
 		{
@@ -130,7 +130,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C5_PauseStopsTheClockAndHomeSavesTheScore()
+	public void PauseStopsTheClockAndHomeSavesTheScore()
 	{
 		using (var game = Round())
 		{
@@ -155,7 +155,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C5_RestartSpendsEnergyAndReloads()
+	public void RestartSpendsEnergyAndReloads()
 	{
 		using (var game = Round())
 		{
@@ -174,7 +174,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C6_BombCountsDownExplodesAndScoresWhatIsNear()
+	public void BombCountsDownExplodesAndScoresWhatIsNear()
 	{
 		using (var game = Round())
 		{
@@ -196,7 +196,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C7_ExplosiveBlowsThePlayerUpAndGasTankDamagesAround()
+	public void ExplosiveBlowsThePlayerUpAndGasTankDamagesAround()
 	{
 		using (var game = Round())
 		{
@@ -214,7 +214,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C8_MissionOneCompletesWithThreeStars()
+	public void MissionOneCompletesWithThreeStars()
 	{
 		using (var game = new Game())
 		{
@@ -240,7 +240,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C9_MissionEndButtonsAndTheLowEnergyWindowOverTheStars()
+	public void MissionEndButtonsAndTheLowEnergyWindowOverTheStars()
 	{
 		using (var game = Round(1, 1))
 		{
@@ -269,7 +269,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C10_DragTurnsTheCameraWhichEasesBack()
+	public void DragTurnsTheCameraWhichEasesBack()
 	{
 		using (var game = Round())
 		{
@@ -290,7 +290,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void C11_MusicChangesEachRoundAndTheGoatCallsEvery20Seconds()
+	public void MusicChangesEachRoundAndTheGoatCallsEvery20Seconds()
 	{
 		using (var game = Round())
 		{

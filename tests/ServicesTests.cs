@@ -31,7 +31,6 @@ public class ServicesTests
 		return game.Run("load GamePlayScene1", "wait 8", "stick 0 1", "wait 3", "stick 0 0", "tap PauseButton", "tap HomeButton", "wait 1");
 	}
 
-	// E1
 	[Fact]
 	public void AdsAtStartOnPauseAndAVideoOfferAfterTheRound()
 	{
@@ -57,7 +56,6 @@ public class ServicesTests
 		}
 	}
 
-	// E2
 	[Fact]
 	public void PurchaseEnergyIsRefusedAndTheFailurePrinted()
 	{
@@ -104,7 +102,6 @@ public class ServicesTests
 		}
 	}
 
-	// E3
 	[Fact]
 	public void RoundEndSubmitsScoresAndBoardButtonsSignInFirst()
 	{
@@ -139,7 +136,6 @@ public class ServicesTests
 		}
 	}
 
-	// E4
 	[Fact]
 	public void ShareSendsTheStoreAddressOrFailsNatively()
 	{
@@ -149,7 +145,6 @@ public class ServicesTests
 			Assert.Contains("[error] EntryPointNotFoundException", game.Run("wait 1", "tap ShareButton"));
 	}
 
-	// E5
 	[Fact]
 	public void AlertDemoLogsTheAnswer()
 	{
@@ -160,7 +155,6 @@ public class ServicesTests
 		}
 	}
 
-	// E6
 	[Fact]
 	public void LeadboltForwardsOnlyOnIPhone()
 	{
@@ -170,7 +164,6 @@ public class ServicesTests
 			Assert.Throws<EntryPointNotFoundException>(() => LeadboltController.loadAd());
 	}
 
-	// E7
 	[Fact]
 	public void SceneSwitcherLoadsByBuildIndex()
 	{

@@ -21,7 +21,7 @@ public class WorldTests
 	static void PlayerTo(float x, float z, float y = 0) { Goat.transform.position = new Vector3(x, y, z); }
 
 	[Fact]
-	public void D1_CreatureStopsAtThePlayerScoresAndWalksOnThreeSecondsLater()
+	public void CreatureStopsAtThePlayerScoresAndWalksOnThreeSecondsLater()
 	{
 		using (var game = Round())
 		{
@@ -57,7 +57,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void D2_PersonWalksAndIsGoneWhenTouchedFor15()
+	public void PersonWalksAndIsGoneWhenTouchedFor15()
 	{
 		using (var game = Round())
 		{
@@ -85,7 +85,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void D3_TrainRunsTurnsBackIsDerailedAndReplacedAndThePathTruckDrops()
+	public void TrainRunsTurnsBackIsDerailedAndReplacedAndThePathTruckDrops()
 	{
 		using (var game = Round())
 		{
@@ -134,7 +134,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void D4_HelicopterClimbsHoldsThenFliesAndPalletsStartAHueyAndLiftThePlayer()
+	public void HelicopterClimbsHoldsThenFliesAndPalletsStartAHueyAndLiftThePlayer()
 	{
 		using (var game = Round())
 		{
@@ -204,7 +204,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void D5_PlaneFliesIsThrownAndResetRocketRisesAwayGastaroidRuns()
+	public void PlaneFliesIsThrownAndResetRocketRisesAwayGastaroidRuns()
 	{
 		using (var game = Round())
 		{
@@ -269,7 +269,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void D6_TreeIsFrozenUntilThePlayerHitsItThenScores()
+	public void TreeIsFrozenUntilThePlayerHitsItThenScores()
 	{
 		using (var game = Round())
 		{
@@ -328,7 +328,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void D7_ClickOnTheWallSpawnsAParticleThatGoesWhenItsParticlesFinish()
+	public void ClickOnTheWallSpawnsAParticleThatGoesWhenItsParticlesFinish()
 	{
 		using (var game = new Game(scene: "WFXDemoScene"))
 		{
